@@ -110,7 +110,7 @@ public class ActorControl : MonoBehaviour
     {
         // Stops any running crossfade so that two coroutines never write the same layer weights.
         StopCoroutine("ChangeEmotionWeightSmooth");
-        GlobalEnum.ActorEmotion emoNext = (GlobalEnum.ActorEmotion)GlobalEnum.GetEnumType(emotion, typeof(GlobalEnum.ActorEmotion));
+        GlobalEnum.ActorEmotion emoNext = (GlobalEnum.ActorEmotion)GetEnumType(emotion, typeof(GlobalEnum.ActorEmotion));
         // The previous target becomes the current emotion, so a change that is still fading is cut
         // off and the next fade starts from full weight.
         emoCurrent = emoToChange;
@@ -290,8 +290,8 @@ public class ActorControl : MonoBehaviour
         if (isMan)
         {
             singleLayer = "HandInPocket";
-            StopCoroutine("ChangeSingleWeightSmooth");
-            StartCoroutine("ChangeSingleWeightSmooth");
+            StopCoroutine("ChangeSingleWeightSmoothON");
+            StartCoroutine("ChangeSingleWeightSmoothON");
         }
         else
         {

@@ -271,3 +271,71 @@ public class StoryChapter
         linkgp = string.Empty;
     }
 }
+
+/// <summary>
+/// Podaci o actoru: za svaku emociju lista slojeva animatora koji je prikazuju.
+/// </summary>
+public class ActorData
+{
+    public Dictionary<string, List<string>> dicEmoParameter;
+    public ActorData()
+    {
+        dicEmoParameter = new Dictionary<string, List<string>>();
+    }
+}
+
+/// <summary>
+/// Boja za kosu ili oci; r, g, b su od 0 do 255, shader je "vivid" ili "hard".
+/// </summary>
+public class MyColor
+{
+    public string idCol;
+    public UnityEngine.Color col;
+    public string shader;
+    public MyColor(string id, int r, int g, int b, string shader)
+    {
+        idCol = id;
+        col = new UnityEngine.Color(r / 255f, g / 255f, b / 255f);
+        this.shader = shader;
+    }
+}
+
+/// <summary>
+/// Frizura: imena objekata kose pozadi, napred i sa strane ("null" kada ga nema).
+/// </summary>
+public class HairType
+{
+    public string idHairType;
+    public string back;
+    public string front;
+    public string side;
+    public HairType(string id, string back, string front, string side)
+    {
+        idHairType = id;
+        this.back = back;
+        this.front = front;
+        this.side = side;
+    }
+}
+
+public class HairAccessories
+{
+    public string idAccessories;
+    public string name;
+    public HairAccessories(string id, string name)
+    {
+        idAccessories = id;
+        this.name = name;
+    }
+}
+
+public class ClothesType
+{
+    public string idClothes;
+    public string name;
+    public ClothesType(string id, string name)
+    {
+        idClothes = id;
+        this.name = name;
+    }
+}

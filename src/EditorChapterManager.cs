@@ -2,7 +2,6 @@ using System.Collections.Generic;
 using UnityEngine;
 using UnityEngine.UI;
 using UnityEngine.UI.Extensions;
-using ArabicSupport;
 
 /// <summary>
 /// Avatar editor screen: builds the hair, colour, clothes and accessory pickers from the story
