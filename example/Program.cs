@@ -44,7 +44,8 @@ public static class Scenes
     {
         string[] parts = path.Split('/', 2);
         GameObject root = SceneManager.GetActiveScene().GetRootGameObjects().FirstOrDefault(g => g.name == parts[0]);
-        Transform t = root == null || parts.Length == 1 ? (root == null ? null : root.transform) : root.transform.Find(parts[1]);
+        if (root == null || parts.Length == 1) return root;
+        Transform t = root.transform.Find(parts[1]);
         return t == null ? null : t.gameObject;
     }
 
@@ -201,6 +202,7 @@ public static class Scenes
         Add<Button>(talk, "ButtonNext").onClick.AddListener(textBox.Next);
 
         GameObject app = new GameObject("Aplikacija");
+        app.AddComponent<Aplikacija>();
         app.AddComponent<StoryManager>()._textBox = textBox;
         app.AddComponent<ActorManager>();
 

@@ -28,8 +28,7 @@ namespace UnityEngine
 
         public static T Instantiate<T>(T original) where T : Object
         {
-            GameObject go = original as GameObject;
-            return go != null ? (T)(Object)go.Copy(go.transform.parent) : (T)original.Clone();
+            return (T)original.Clone();
         }
 
         public static Object Instantiate(Object original, Vector3 position, Quaternion rotation, Transform parent)
