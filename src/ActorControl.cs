@@ -110,6 +110,19 @@ public class ActorControl : MonoBehaviour
     {
         // Stops any running crossfade so that two coroutines never write the same layer weights.
         StopCoroutine("ChangeEmotionWeightSmooth");
+        // A crossfade that is cut off is first settled at its end weights, so no layer of the
+        // emotion that was fading out stays at partial weight.
+        if (listEmoToChange != null)
+        {
+            foreach (string emotoToLoop in listEmoToChange)
+            {
+                SetEmoLayer(emotoToLoop, 1);
+            }
+            foreach (string emotoToLoop in listEmoCurrent)
+            {
+                SetEmoLayer(emotoToLoop, 0);
+            }
+        }
         GlobalEnum.ActorEmotion emoNext = (GlobalEnum.ActorEmotion)GetEnumType(emotion, typeof(GlobalEnum.ActorEmotion));
         // The previous target becomes the current emotion, so a change that is still fading is cut
         // off and the next fade starts from full weight.

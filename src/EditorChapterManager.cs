@@ -172,8 +172,8 @@ public class EditorChapterManager : MonoBehaviour
         chooseHairColor = b.name;
     }
     /// <summary>
-    /// Each list item holds two colour buttons, so keys are consumed in pairs. An odd key count
-    /// makes arrayKeys[j + 1] run out of range on the last pair.
+    /// Each list item holds two colour buttons, so keys are consumed in pairs. With an odd key count
+    /// the last item gets one key, and a cloned item then hides its second button.
     /// </summary>
     private void LoadHairColor()
     {
@@ -187,7 +187,7 @@ public class EditorChapterManager : MonoBehaviour
             {
                 GameObject listItem = (GameObject)Instantiate(item00, item00.transform.position,
                     item00.transform.rotation, snapHairColor.transform.GetChild(0));
-                for (int i = 0; i < 2; i++)
+                for (int i = 0; i < 2 && j + i < arrayKeys.Length; i++)
                 {
                     string itemTxt = arrayKeys[j + i];
                     ((Image)listItem.transform.GetChild(i).GetChild(0).GetComponent<Image>()).color = GlobalVariables.storyBook.GetHairColor(itemTxt).col;
@@ -208,10 +208,11 @@ public class EditorChapterManager : MonoBehaviour
                     ((Image)listItem.transform.GetChild(i).GetChild(0).GetComponent<Image>()).material.color
                         = GlobalVariables.storyBook.GetHairColor(itemTxt).col;
                 }
+                listItem.transform.GetChild(1).gameObject.SetActive(j + 1 < arrayKeys.Length);
             }
             else
             {
-                for (int i = 0; i < 2; i++)
+                for (int i = 0; i < 2 && j + i < arrayKeys.Length; i++)
                 {
                     string itemTxt = arrayKeys[j + i];
                     ((Image)item00.transform.GetChild(i).GetChild(0).GetComponent<Image>()).color = GlobalVariables.storyBook.GetHairColor(itemTxt).col;
@@ -234,8 +235,7 @@ public class EditorChapterManager : MonoBehaviour
         }
     }
     /// <summary>
-    /// Same paired layout as hair colours, without per-swatch materials; an odd key count also runs
-    /// out of range here.
+    /// Same paired layout as hair colours, without per-swatch materials.
     /// </summary>
     private void LoadEyeColor()
     {
@@ -249,17 +249,18 @@ public class EditorChapterManager : MonoBehaviour
             {
                 GameObject listItem = (GameObject)Instantiate(item00, item00.transform.position,
                     item00.transform.rotation, snapEyeColor.transform.GetChild(0));
-                for (int i = 0; i < 2; i++)
+                for (int i = 0; i < 2 && j + i < arrayKeys.Length; i++)
                 {
                     string itemTxt = arrayKeys[j + i];
                     ((Image)listItem.transform.GetChild(i).GetChild(0).GetComponent<Image>()).color = GlobalVariables.storyBook.GetEyeColor(itemTxt).col;
                     listItem.transform.GetChild(i).name = GlobalVariables.storyBook.GetEyeColor(itemTxt).idCol;
                     listItem.transform.GetChild(i).GetChild(0).name = GlobalVariables.storyBook.GetEyeColor(itemTxt).idCol;
                 }
+                listItem.transform.GetChild(1).gameObject.SetActive(j + 1 < arrayKeys.Length);
             }
             else
             {
-                for (int i = 0; i < 2; i++)
+                for (int i = 0; i < 2 && j + i < arrayKeys.Length; i++)
                 {
                     string itemTxt = arrayKeys[j + i];
                     ((Image)item00.transform.GetChild(i).GetChild(0).GetComponent<Image>()).color = GlobalVariables.storyBook.GetEyeColor(itemTxt).col;

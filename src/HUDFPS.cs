@@ -22,10 +22,10 @@ public class HUDFPS : MonoBehaviour
 
     void LateUpdate() 
     {
-        timeleft -= Time.deltaTime;
+        timeleft -= Time.unscaledDeltaTime;
         // Adds instantaneous fps scaled by timeScale, so the display reads 0 while the game is
         // paused with timeScale 0.
-        accum += Time.timeScale / Time.deltaTime;
+        accum += Time.timeScale / Time.unscaledDeltaTime;
         ++frames;
 
         // Интервал закончился - обновим GUI текст и начнём заново

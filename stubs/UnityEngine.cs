@@ -311,7 +311,8 @@ namespace UnityEngine
         // Start for behaviours that have not started, then coroutines, due Invokes and LateUpdate.
         public static void RunFrame(float deltaTime)
         {
-            Time.deltaTime = deltaTime;
+            Time.unscaledDeltaTime = deltaTime;
+            Time.deltaTime = deltaTime * Time.timeScale;
             now += deltaTime;
             for (int i = 0; i < behaviours.Count; i++)
             {
@@ -364,6 +365,7 @@ namespace UnityEngine
     public class Time
     {
         public static float deltaTime;
+        public static float unscaledDeltaTime;
         public static float timeScale = 1f;
     }
 

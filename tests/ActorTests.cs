@@ -55,10 +55,9 @@ public class ActorTests
         float neutralLeft = Play.Weight(Waifu, "Neutral");
         Waifu.ChangeEmotion("Joy");
         Play.Frames(10);
-        // The cut-off fade leaves the first emotion where it stopped; the one that was coming in fades out.
+        // The cut-off fade is settled, so the first emotion is out; the one that was coming in fades out.
         Assert.InRange(neutralLeft, 0.1f, 0.9f);
-        Assert.Equal(neutralLeft, Play.Weight(Waifu, "Neutral"));
-        Assert.Equal(new[] { 0f, 1f }, new[] { Play.Weight(Waifu, "Smile"), Play.Weight(Waifu, "Joy") });
+        Assert.Equal(new[] { 0f, 0f, 1f }, new[] { Play.Weight(Waifu, "Neutral"), Play.Weight(Waifu, "Smile"), Play.Weight(Waifu, "Joy") });
     }
 
     [Fact]

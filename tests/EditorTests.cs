@@ -52,6 +52,14 @@ public class EditorTests
         Play.Frames(5);
         Assert.Equal(2, Play.Get<EditorChapterManager>("Canvas").pageHairType);
         Assert.True(Scenes.Find("Me/SpriteMeshes/ACC_CatEars").activeSelf);
+
+        // An odd number of hair colours: the last item holds one swatch, and the pickers after it are built.
+        GlobalVariables.storyBook.dicColorHair.Remove("3");
+        Play.Load("EditorCharacter");
+        pair = Scenes.Find("Canvas/HairColor/List").transform.GetChild(1);
+        Assert.Equal(new[] { true, false }, new[] { pair.GetChild(0).gameObject.activeSelf, pair.GetChild(1).gameObject.activeSelf });
+        Assert.Equal("2", pair.GetChild(0).name);
+        Assert.Equal(new[] { "0", "1" }, Names("Canvas/EyeColor/List/Item_00"));
     }
 
     [Fact]
