@@ -316,7 +316,6 @@ public class ActorControl : MonoBehaviour
     public void SetClothes(string clothesNames)
     {
         Debug.Log("SetClothes: " + clothesNames);
-        string clothesResorceName = clothesNames;
 
 
         SetClothesPart("LegL", clothesNames);
@@ -345,7 +344,7 @@ public class ActorControl : MonoBehaviour
 
     }
 
-    void SetClothesPart(string part, string index)
+    void SetClothesPart(string part, string outfit)
     {
         // A missing transform or component is logged and skipped, so one bad part does not stop
         // the remaining parts from changing.
@@ -354,28 +353,28 @@ public class ActorControl : MonoBehaviour
 
             // Resources path built from outfit and part, e.g.
             // "Outfits/Fantasy/School/OutfitsFantasySchoolBody".
-            string clothName = "Outfits/Fantasy/"+index+ "/OutfitsFantasy" + index + part;
+            string clothName = "Outfits/Fantasy/"+outfit+ "/OutfitsFantasy" + outfit + part;
 
 
-            SpriteMesh spriteMeshGun = Resources.Load<SpriteMesh>(clothName);
+            SpriteMesh spriteMesh = Resources.Load<SpriteMesh>(clothName);
 
             string pathToSpriteNornal = "SpriteMeshes/Body/OUTFIT_" + part;
 
             // The forearms exist as a Front and a Back instance, and both get the same mesh.
             if (part == "ForeArmL01" || part == "ForeArmR01")
             {
-                SpriteMeshInstance spriteInstanceGun = transform.Find(pathToSpriteNornal + "Front").GetComponent<SpriteMeshInstance>();
-                spriteInstanceGun.spriteMesh = spriteMeshGun;
+                SpriteMeshInstance spriteInstanceFront = transform.Find(pathToSpriteNornal + "Front").GetComponent<SpriteMeshInstance>();
+                spriteInstanceFront.spriteMesh = spriteMesh;
                 pathToSpriteNornal = pathToSpriteNornal + "Back";
             }
 
             SpriteMeshInstance spriteInstanceNormal = transform.Find(pathToSpriteNornal).GetComponent<SpriteMeshInstance>();
-            spriteInstanceNormal.spriteMesh = spriteMeshGun;
+            spriteInstanceNormal.spriteMesh = spriteMesh;
 
         }
         catch
         {
-            Debug.LogError("SetClothesPart( " + part + ", " + index + ")");
+            Debug.LogError("SetClothesPart( " + part + ", " + outfit + ")");
         }
     }
 
@@ -392,7 +391,7 @@ public class ActorControl : MonoBehaviour
 
     public void SetHairColor(MyColor mCol)
     {
-        Transform Body = transform.Find("SpriteMeshes");
+        Transform spriteMeshes = transform.Find("SpriteMeshes");
         foreach (GameObject h in listHair)
         {
             if (h.transform.childCount > 0)
@@ -409,8 +408,8 @@ public class ActorControl : MonoBehaviour
         }
 
         //KITTY
-        SetHairColorOnObject(mCol, Body.Find("ACC_CatEars/ACC_CatEarL").gameObject);
-        SetHairColorOnObject(mCol, Body.Find("ACC_CatEars/ACC_CatEarR").gameObject);
+        SetHairColorOnObject(mCol, spriteMeshes.Find("ACC_CatEars/ACC_CatEarL").gameObject);
+        SetHairColorOnObject(mCol, spriteMeshes.Find("ACC_CatEars/ACC_CatEarR").gameObject);
 
 
     }
