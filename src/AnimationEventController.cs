@@ -144,7 +144,7 @@ public class AnimationEventController : MonoBehaviour
         Transform tActor = actors.Find(GlobalVariables.actorToShow);
         if (tActor != null)
         {
-            tActor.localPosition = new Vector3(0f, 0f, 0f);
+            tActor.localPosition = Vector3.zero;
             tActor = GameObject.Find("Canvas/Panel/Talk/Actor_Text").transform;
             _storyManager._textBox.SetPosition(tActor);
             tActor.GetComponent<CanvasGroup>().alpha = 1;
@@ -159,8 +159,8 @@ public class AnimationEventController : MonoBehaviour
 
     public void PrologFinished()
     {
-        GameObject.Find("Canvas/Panel/Talk/BackgroundProlog").gameObject.SetActive(false);
-        GameObject.Find("Canvas/Panel/Talk/ChapterName").gameObject.SetActive(false);
+        GameObject.Find("Canvas/Panel/Talk/BackgroundProlog").SetActive(false);
+        GameObject.Find("Canvas/Panel/Talk/ChapterName").SetActive(false);
         // When the prologue ends, the story moves on as if Next had been pressed.
         GameObject.Find("Canvas/Panel/Talk/ButtonNext").GetComponent<Button>().onClick.Invoke();
     }

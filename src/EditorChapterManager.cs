@@ -131,7 +131,7 @@ public class EditorChapterManager : MonoBehaviour
             {
                 // Clones go under the snap's first child, the same "List" that StartSetHairType
                 // walks, so page index equals child index.
-                GameObject listItem = (GameObject)Instantiate(item00, item00.transform.position,
+                GameObject listItem = Instantiate(item00, item00.transform.position,
                     item00.transform.rotation, snapHairType.transform.GetChild(0));
                 listItem.transform.GetComponentInChildren<Text>().text = labelType.ToString();
                 listItem.name = GlobalVariables.storyBook.GetHairType(value).idHairType;
@@ -185,27 +185,27 @@ public class EditorChapterManager : MonoBehaviour
         {
             if (j != 0)
             {
-                GameObject listItem = (GameObject)Instantiate(item00, item00.transform.position,
+                GameObject listItem = Instantiate(item00, item00.transform.position,
                     item00.transform.rotation, snapHairColor.transform.GetChild(0));
                 for (int i = 0; i < 2 && j + i < arrayKeys.Length; i++)
                 {
                     string itemTxt = arrayKeys[j + i];
-                    ((Image)listItem.transform.GetChild(i).GetChild(0).GetComponent<Image>()).color = GlobalVariables.storyBook.GetHairColor(itemTxt).col;
+                    listItem.transform.GetChild(i).GetChild(0).GetComponent<Image>().color = GlobalVariables.storyBook.GetHairColor(itemTxt).col;
                     listItem.transform.GetChild(i).name = GlobalVariables.storyBook.GetHairColor(itemTxt).idCol;
                     listItem.transform.GetChild(i).GetChild(0).name = GlobalVariables.storyBook.GetHairColor(itemTxt).idCol;
                     // Each swatch gets its own material copy so setting its colour does not tint
                     // the shared vivid or hard material.
                     if (GlobalVariables.storyBook.GetHairColor(itemTxt).shader == "vivid")
                     {
-                        ((Image)listItem.transform.GetChild(i).GetChild(0).GetComponent<Image>()).material =
+                        listItem.transform.GetChild(i).GetChild(0).GetComponent<Image>().material =
                             Instantiate(hairVivid);
                     }
                     else
                     {
-                        ((Image)listItem.transform.GetChild(i).GetChild(0).GetComponent<Image>()).material =
+                        listItem.transform.GetChild(i).GetChild(0).GetComponent<Image>().material =
                             Instantiate(hairHard);
                     }
-                    ((Image)listItem.transform.GetChild(i).GetChild(0).GetComponent<Image>()).material.color
+                    listItem.transform.GetChild(i).GetChild(0).GetComponent<Image>().material.color
                         = GlobalVariables.storyBook.GetHairColor(itemTxt).col;
                 }
                 listItem.transform.GetChild(1).gameObject.SetActive(j + 1 < arrayKeys.Length);
@@ -215,20 +215,20 @@ public class EditorChapterManager : MonoBehaviour
                 for (int i = 0; i < 2 && j + i < arrayKeys.Length; i++)
                 {
                     string itemTxt = arrayKeys[j + i];
-                    ((Image)item00.transform.GetChild(i).GetChild(0).GetComponent<Image>()).color = GlobalVariables.storyBook.GetHairColor(itemTxt).col;
+                    item00.transform.GetChild(i).GetChild(0).GetComponent<Image>().color = GlobalVariables.storyBook.GetHairColor(itemTxt).col;
                     item00.transform.GetChild(i).name = GlobalVariables.storyBook.GetHairColor(itemTxt).idCol;
                     item00.transform.GetChild(i).GetChild(0).name = GlobalVariables.storyBook.GetHairColor(itemTxt).idCol;
                     if (GlobalVariables.storyBook.GetHairColor(itemTxt).shader == "vivid")
                     {
-                        ((Image)item00.transform.GetChild(i).GetChild(0).GetComponent<Image>()).material =
+                        item00.transform.GetChild(i).GetChild(0).GetComponent<Image>().material =
                             Instantiate(hairVivid);
                     }
                     else
                     {
-                        ((Image)item00.transform.GetChild(i).GetChild(0).GetComponent<Image>()).material =
+                        item00.transform.GetChild(i).GetChild(0).GetComponent<Image>().material =
                             Instantiate(hairHard);
                     }
-                    ((Image)item00.transform.GetChild(i).GetChild(0).GetComponent<Image>()).material.color
+                    item00.transform.GetChild(i).GetChild(0).GetComponent<Image>().material.color
                         = GlobalVariables.storyBook.GetHairColor(itemTxt).col;
                 }
             }
@@ -247,12 +247,12 @@ public class EditorChapterManager : MonoBehaviour
         {
             if (j != 0)
             {
-                GameObject listItem = (GameObject)Instantiate(item00, item00.transform.position,
+                GameObject listItem = Instantiate(item00, item00.transform.position,
                     item00.transform.rotation, snapEyeColor.transform.GetChild(0));
                 for (int i = 0; i < 2 && j + i < arrayKeys.Length; i++)
                 {
                     string itemTxt = arrayKeys[j + i];
-                    ((Image)listItem.transform.GetChild(i).GetChild(0).GetComponent<Image>()).color = GlobalVariables.storyBook.GetEyeColor(itemTxt).col;
+                    listItem.transform.GetChild(i).GetChild(0).GetComponent<Image>().color = GlobalVariables.storyBook.GetEyeColor(itemTxt).col;
                     listItem.transform.GetChild(i).name = GlobalVariables.storyBook.GetEyeColor(itemTxt).idCol;
                     listItem.transform.GetChild(i).GetChild(0).name = GlobalVariables.storyBook.GetEyeColor(itemTxt).idCol;
                 }
@@ -263,7 +263,7 @@ public class EditorChapterManager : MonoBehaviour
                 for (int i = 0; i < 2 && j + i < arrayKeys.Length; i++)
                 {
                     string itemTxt = arrayKeys[j + i];
-                    ((Image)item00.transform.GetChild(i).GetChild(0).GetComponent<Image>()).color = GlobalVariables.storyBook.GetEyeColor(itemTxt).col;
+                    item00.transform.GetChild(i).GetChild(0).GetComponent<Image>().color = GlobalVariables.storyBook.GetEyeColor(itemTxt).col;
                     item00.transform.GetChild(i).name = GlobalVariables.storyBook.GetEyeColor(itemTxt).idCol;
                     item00.transform.GetChild(i).GetChild(0).name = GlobalVariables.storyBook.GetEyeColor(itemTxt).idCol;
                 }
@@ -275,7 +275,7 @@ public class EditorChapterManager : MonoBehaviour
     {
         // The eye colour comes from the clicked button's Image colour, which LoadEyeColor set from
         // the dictionary; the id is stored separately from the name.
-        actorMe.SetEyeColor(((Image)b.GetComponent<Image>()).color);
+        actorMe.SetEyeColor(b.GetComponent<Image>().color);
         chooseEyeColor = b.name;
     }
 
@@ -299,7 +299,7 @@ public class EditorChapterManager : MonoBehaviour
         {
             if (!firstItem)
             {
-                GameObject listItem = (GameObject)Instantiate(item00, item00.transform.position,
+                GameObject listItem = Instantiate(item00, item00.transform.position,
                     item00.transform.rotation, snapClothesType.transform.GetChild(0));
                 listItem.transform.GetComponentInChildren<Text>().text = labelType.ToString();
                 listItem.name = GlobalVariables.storyBook.GetClothesType(value).idClothes;
@@ -351,7 +351,7 @@ public class EditorChapterManager : MonoBehaviour
         {
             if (!firstItem)
             {
-                GameObject listItem = (GameObject)Instantiate(item00, item00.transform.position,
+                GameObject listItem = Instantiate(item00, item00.transform.position,
                     item00.transform.rotation, snapHairAccessories.transform.GetChild(0));
                 listItem.transform.GetComponentInChildren<Text>().text = labelType.ToString();
                 listItem.name = GlobalVariables.storyBook.GetHairAccessories(value).idAccessories;

@@ -34,8 +34,7 @@ public class HUDFPS : MonoBehaviour
             // Mean of per-frame fps, not frames divided by elapsed time. Example: frames at 60 and
             // 30 fps give 45.
             float fps = accum/frames;
-            string format = System.String.Format("{0:F2} FPS",fps);
-            textFPS.text = format;
+            textFPS.text = System.String.Format("{0:F2} FPS",fps);
 
             //Замена цвета
             if(fps < 15)

@@ -94,7 +94,7 @@ public class HelpTest : MonoBehaviour
                 SkinnedMeshRenderer skin = gmItem.GetComponent<SkinnedMeshRenderer>();
                 if (float.IsNaN(skin.bounds.center.x))
                 {
-                    return gmItem.gameObject;
+                    return gmItem;
                 }
             }
             GameObject gm = CheckInfinityError(gmItem);
@@ -119,7 +119,7 @@ public class HelpTest : MonoBehaviour
                 UnityChan.SpringManager springManager = gmItem.GetComponent<UnityChan.SpringManager>();
                 if (springManager.actorPosition == null)
                 {
-                    return gmItem.gameObject;
+                    return gmItem;
                 }
             }
             GameObject gm = CheckSpringManager(gmItem);
@@ -134,11 +134,11 @@ public class HelpTest : MonoBehaviour
     {
         foreach (Transform item in root)
         {
-            UnityChan.SpringBone springBoneBust = item.GetComponent<UnityChan.SpringBone>();
-            if (springBoneBust != null)
+            UnityChan.SpringBone springBone = item.GetComponent<UnityChan.SpringBone>();
+            if (springBone != null)
             {
                 // Negates the stiffness, so each call toggles the sign back and forth.
-                springBoneBust.stiffnessForce *= -1;
+                springBone.stiffnessForce *= -1;
             }
             ChangeStiffnessForce(item);
         }

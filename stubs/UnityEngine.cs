@@ -31,12 +31,12 @@ namespace UnityEngine
             return (T)original.Clone();
         }
 
-        public static Object Instantiate(Object original, Vector3 position, Quaternion rotation, Transform parent)
+        public static T Instantiate<T>(T original, Vector3 position, Quaternion rotation, Transform parent) where T : Object
         {
-            GameObject copy = ((GameObject)original).Copy(parent);
+            GameObject copy = (original as GameObject).Copy(parent);
             copy.transform.position = position;
             copy.transform.rotation = rotation;
-            return copy;
+            return copy as T;
         }
 
         public static Object FindObjectOfType(Type type)
