@@ -21,7 +21,7 @@ public class ActorTests
     }
 
     [Fact]
-    public void J01_ActorData()
+    public void ActorData()
     {
         Play.Launch();
         GlobalVariables.storyBook = null;
@@ -31,7 +31,7 @@ public class ActorTests
     }
 
     [Fact]
-    public void J02_ChangeEmotion()
+    public void ChangeEmotion()
     {
         Play.Launch();
         Play.Load("UnityChan");
@@ -61,7 +61,7 @@ public class ActorTests
     }
 
     [Fact]
-    public void J03_Talk()
+    public void Talk()
     {
         Play.Launch();
         Play.Load("UnityChan");
@@ -76,7 +76,7 @@ public class ActorTests
     }
 
     [Fact]
-    public void J04_HandInPocket()
+    public void HandInPocket()
     {
         Play.Launch();
         Play.Load("UnityChan");
@@ -88,7 +88,7 @@ public class ActorTests
     }
 
     [Fact]
-    public void J05_SetClothes()
+    public void SetClothes()
     {
         Play.Launch();
         Play.Load("EditorCharacter");
@@ -104,7 +104,7 @@ public class ActorTests
     }
 
     [Fact]
-    public void J06_Looks()
+    public void Looks()
     {
         Play.Launch();
         Play.Load("EditorCharacter");
@@ -134,7 +134,7 @@ public class ActorTests
     }
 
     [Fact]
-    public void J07_SetRealClothesActorMe()
+    public void SetRealClothesActorMe()
     {
         Play.Launch();
         Play.Load("EditorCharacter");
@@ -146,7 +146,7 @@ public class ActorTests
     }
 
     [Fact]
-    public void J08_TestActorPanel()
+    public void TestActorPanel()
     {
         Play.Launch();
         Play.Load("UnityChan");
@@ -187,7 +187,7 @@ public class ActorTests
     }
 
     [Fact]
-    public void J09_ResetLocalPosition()
+    public void ResetLocalPosition()
     {
         Play.Launch();
         Play.Load("UnityChan");

@@ -6,7 +6,7 @@ public class BookTests
     static StoryBook Book { get { return GlobalVariables.storyBook; } }
 
     [Fact]
-    public void J29_ActionStoryAndChoices()
+    public void ActionStoryAndChoices()
     {
         Play.Launch();
         ActionStory move = new ActionStory("Move_Me_Left");
@@ -35,7 +35,7 @@ public class BookTests
     }
 
     [Fact]
-    public void J30_BookFile()
+    public void BookFile()
     {
         Play.Launch();
         Assert.Equal(new[] { "scene_1", "scene_9", "scene_10", "scene_11" },

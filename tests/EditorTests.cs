@@ -19,7 +19,7 @@ public class EditorTests
     }
 
     [Fact]
-    public void J31_EditorOpening()
+    public void EditorOpening()
     {
         Play.Launch();
         Play.Load("EditorCharacter");
@@ -63,7 +63,7 @@ public class EditorTests
     }
 
     [Fact]
-    public void J32_EditorChoosing()
+    public void EditorChoosing()
     {
         Play.Launch();
         Play.Load("EditorCharacter");
@@ -82,7 +82,7 @@ public class EditorTests
     }
 
     [Fact]
-    public void J33_EditorSave()
+    public void EditorSave()
     {
         Play.Launch();
         Play.Load("EditorCharacter");

@@ -16,7 +16,7 @@ public class HelpTestTests
     }
 
     [Fact]
-    public void J36_ResetPlayerPrefs()
+    public void ResetPlayerPrefs()
     {
         Play.Launch();
         GlobalVariables.SetMyName("Mika");
@@ -29,7 +29,7 @@ public class HelpTestTests
     }
 
     [Fact]
-    public void J37_SaveScreenShoot()
+    public void SaveScreenShoot()
     {
         string output = Play.Output(HelpTest.SaveScreenShoot);
         string path = output.Substring(output.IndexOf(Application.dataPath)).Trim();
@@ -38,7 +38,7 @@ public class HelpTestTests
     }
 
     [Fact]
-    public void J38_RigAndGuiChecks()
+    public void RigAndGuiChecks()
     {
         Play.Launch();
         GameObject root = new GameObject("Root");
@@ -70,7 +70,7 @@ public class HelpTestTests
     }
 
     [Fact]
-    public void J39_Jumps()
+    public void Jumps()
     {
         Play.Launch();
         HelpTest help = Play.Get<HelpTest>("Aplikacija");
@@ -95,7 +95,7 @@ public class HelpTestTests
     }
 
     [Fact]
-    public void J40_TestChapterPanel()
+    public void TestChapterPanel()
     {
         Play.Launch();
         Assert.Equal("Chapter 2", Play.Get<Text>("Canvas/MainMenu/TestChapter/Text").text);
@@ -115,7 +115,7 @@ public class HelpTestTests
     }
 
     [Fact]
-    public void J41_CheckTestOnBtn()
+    public void CheckTestOnBtn()
     {
         Play.Launch();
         GlobalVariables.SetMyName("QaPlayer");
@@ -127,7 +127,7 @@ public class HelpTestTests
     }
 
     [Fact]
-    public void J42_ActionToClipBoard()
+    public void ActionToClipBoard()
     {
         HelpTest.ActionToClipBoard("Move", "2");
         Assert.Equal(" action=\"Move_2\"", ClipboardHelper.clipBoard);

@@ -9,7 +9,7 @@ public class MenuTests
     static AplicationOptionController Options { get { return Play.Get<AplicationOptionController>("Canvas/Options"); } }
 
     [Fact]
-    public void J19_OptionsStart()
+    public void OptionsStart()
     {
         Play.Launch();
         Assert.Equal("SoundOn", Options.soundButton.sprite.name);
@@ -23,7 +23,7 @@ public class MenuTests
     }
 
     [Fact]
-    public void J20_SetLanguage()
+    public void SetLanguage()
     {
         Play.Launch();
         Assert.Equal("Spring comes to the academy.", GlobalVariables.storyBook.GetCurrentLine().textLine);
@@ -35,7 +35,7 @@ public class MenuTests
     }
 
     [Fact]
-    public void J21_SetSound()
+    public void SetSound()
     {
         Play.Launch();
         Play.Send("Canvas/Options", "SetSound");
@@ -49,7 +49,7 @@ public class MenuTests
     }
 
     [Fact]
-    public void J22_SetName()
+    public void SetName()
     {
         Play.Launch();
         Play.Get<Text>("Canvas/Options/Name").text = "Mika";
@@ -59,7 +59,7 @@ public class MenuTests
     }
 
     [Fact]
-    public void J23_MainMenu()
+    public void MainMenu()
     {
         Play.Launch();
         Assert.Equal(2, GlobalVariables.storyBook.numberOfStoryChapter);
@@ -75,7 +75,7 @@ public class MenuTests
     }
 
     [Fact]
-    public void J24_Links()
+    public void Links()
     {
         Play.Launch();
         Assert.Contains("OpenURL: market://details?id=com.example.story", Play.Output(() => Play.Send("Aplikacija", "Rate")));
@@ -84,7 +84,7 @@ public class MenuTests
     }
 
     [Fact]
-    public void J25_Progress()
+    public void Progress()
     {
         Play.Launch();
         GlobalVariables.storyBook.SetCurrentChapter(1);
@@ -110,7 +110,7 @@ public class MenuTests
     }
 
     [Fact]
-    public void J26_PublisherServices()
+    public void PublisherServices()
     {
         Play.Launch();
         string output = Play.Output(() =>
@@ -128,7 +128,7 @@ public class MenuTests
     }
 
     [Fact]
-    public void J27_Sounds()
+    public void Sounds()
     {
         Play.Launch();
         string output = Play.Output(() =>
@@ -145,7 +145,7 @@ public class MenuTests
     }
 
     [Fact]
-    public void J28_ScenesAndPanels()
+    public void ScenesAndPanels()
     {
         Play.Launch();
         Aplikacija first = Aplikacija.Instance;

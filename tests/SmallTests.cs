@@ -14,7 +14,7 @@ public class SmallTests
     }
 
     [Fact]
-    public void J10_AndroidCallMethod()
+    public void AndroidCallMethod()
     {
         Play.Launch();
         Assert.False(AndroidExtension.CallMethod("Vibrate"));
@@ -39,7 +39,7 @@ public class SmallTests
     }
 
     [Fact]
-    public void J34_EventTestDragThreshold()
+    public void EventTestDragThreshold()
     {
         Screen.dpi = 320;
         try
@@ -54,7 +54,7 @@ public class SmallTests
     }
 
     [Fact]
-    public void J35_HUDFPS()
+    public void HUDFPS()
     {
         Play.Launch();
         Text fps = Play.Get<Text>("Canvas/FPS");

@@ -18,7 +18,7 @@ public class StorySceneTests
     }
 
     [Fact]
-    public void J11_AnimationEventControllerStart()
+    public void AnimationEventControllerStart()
     {
         StoryAt(0);
         foreach (string path in new[] { "Canvas", "Actors/Actor_Me", "Actors/Actor_Hiroki", "Actors/Choiceser" })
@@ -36,7 +36,7 @@ public class StorySceneTests
     }
 
     [Fact]
-    public void J12_GoToNextScene()
+    public void GoToNextScene()
     {
         StoryAt(0);
         foreach (var step in new[] { (3, "EditorCharacter"), (2, "EndMenu"), (0, "MainMenu"), (1, "UnityChan") })
@@ -50,7 +50,7 @@ public class StorySceneTests
     }
 
     [Fact]
-    public void J13_ActorExits()
+    public void ActorExits()
     {
         StoryAt(0);
         Play.Send("Actors/Actor_Me", "ActorFinishLeftToRigh");
@@ -63,7 +63,7 @@ public class StorySceneTests
     }
 
     [Fact]
-    public void J14_ChoiceEvents()
+    public void ChoiceEvents()
     {
         // The chooser's animation hides the speaker; its end shows the speaker again once the flag is 0.
         StoryAt(1, 1);
@@ -88,7 +88,7 @@ public class StorySceneTests
     }
 
     [Fact]
-    public void J15_SetActiveCurrentActor()
+    public void SetActiveCurrentActor()
     {
         StoryAt(1, 1);
         Play.Send("Canvas", "SetActiveCurrentActor", 0);
@@ -98,7 +98,7 @@ public class StorySceneTests
     }
 
     [Fact]
-    public void J16_KissAnimationFinish()
+    public void KissAnimationFinish()
     {
         StoryAt(1);
         Play.Send("Canvas", "KissAnimationFinish");
@@ -108,7 +108,7 @@ public class StorySceneTests
     }
 
     [Fact]
-    public void J17_CameraOutActor()
+    public void CameraOutActor()
     {
         StoryAt(0);
         CanvasGroup actorText = Play.Get<CanvasGroup>("Canvas/Panel/Talk/Actor_Text");
@@ -124,7 +124,7 @@ public class StorySceneTests
     }
 
     [Fact]
-    public void J18_PrologFinished()
+    public void PrologFinished()
     {
         StoryAt(0);
         Play.Send("Canvas", "PrologFinished");
